@@ -308,6 +308,11 @@ namespace App.Imaging
                             {
                                 hue = 60 * (r - g) / (max - min) + 240;
                             }
+                            // 負の色相 (Rが最大でBがGより大きい) は 300〜360 に戻す
+                            if (hue < 0)
+                            {
+                                hue += 360;
+                            }
 
                             // 彩度を計算(原色上のパーセンテージ)
                             double saturation = (max - min) / max;
