@@ -129,9 +129,9 @@ namespace App.Licensing
         }
 
         // FileCrypter と同じく，元の拡張子を指定の拡張子に置き換えた名前
-        private static string OutputPath(string path, string extension)
+        private string OutputPath(string path, string extension)
         {
-            return Path.Combine( Path.GetDirectoryName( path ), Path.GetFileNameWithoutExtension( path ) + extension );
+            return path.Substring( 0, path.Length - crypter.GetExtension( path ).Length ) + extension;
         }
 
         private void ShowImage()
