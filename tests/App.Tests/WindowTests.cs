@@ -122,11 +122,9 @@ namespace App.Tests
             Assert.Matches( @"^処理時間 0分[0-5]?\d秒\d{1,3}ミリ秒$", label.Text );
         }
 
-        [Fact]
-        public void ANumberOutOfRangeLeavesTheImageAsItWas()
+        // Runs step and closes the first MessageBox it shows; true if one was shown.
+        private bool CloseBoxDuring(Action step)
         {
-            window.OpenImage( WriteImage() );
-            byte[,,] before = SaveAndRead();
             bool boxShown = false;
             Timer closer = new Timer { Interval = 100 };
             closer.Tick += (sender, e) =>
@@ -143,11 +141,18 @@ namespace App.Tests
                 }
             };
             closer.Start();
-
-            window.ApplyFilter( 1, "4" );   // コントラスト自動調整 takes 1 to 3
-
+            step();
             closer.Dispose();
-            Assert.True( boxShown );
+            return boxShown;
+        }
+
+        [Fact]
+        public void ANumberOutOfRangeLeavesTheImageAsItWas()
+        {
+            window.OpenImage( WriteImage() );
+            byte[,,] before = SaveAndRead();
+
+            Assert.True( CloseBoxDuring( () => window.ApplyFilter( 1, "4" ) ) );   // コントラスト自動調整 takes 1 to 3
             Assert.Equal( before, SaveAndRead() );
         }
 
@@ -174,6 +179,20 @@ namespace App.Tests
             string decrypted = window.DecryptFile( encrypted, "秘密", ".back" );
             Assert.Equal( Path.Combine( folder, "note.back" ), decrypted );
             Assert.Equal( content, File.ReadAllBytes( decrypted ) );
+        }
+
+        [Fact]
+        public void DecryptingOntoTheEncryptedFileItselfWritesNothing()
+        {
+            string path = Path.Combine( folder, "note.txt" );
+            File.WriteAllText( path, "画像処理の記録" );
+            string encrypted = window.EncryptFile( path, "秘密", ".des" );
+            byte[] before = File.ReadAllBytes( encrypted );
+
+            string decrypted = null;
+            Assert.True( CloseBoxDuring( () => decrypted = window.DecryptFile( encrypted, "秘密", ".des" ) ) );
+            Assert.Null( decrypted );
+            Assert.Equal( before, File.ReadAllBytes( encrypted ) );
         }
     }
 }

@@ -121,11 +121,18 @@ namespace App.Licensing
             return OutputPath( path, extension );
         }
 
-        // 暗号化したファイルを復号し，書き出したファイル名を返す（キーはパスワードと同じ）
+        // 暗号化したファイルを復号し，書き出したファイル名を返す（キーはパスワードと同じ）．
+        // 書き出す名前が選んだファイル自身なら，何も書かずに null を返す
         public string DecryptFile(string path, string password, string extension)
         {
+            string output = OutputPath( path, extension );
+            if (string.Equals( output, path, StringComparison.OrdinalIgnoreCase ))
+            {
+                MessageBox.Show( "復号したファイルには暗号化ファイルと別の拡張子を指定してください．" );
+                return null;
+            }
             crypter.DecryptFile( path, password, password, extension );
-            return OutputPath( path, extension );
+            return output;
         }
 
         // FileCrypter と同じく，元の拡張子を指定の拡張子に置き換えた名前
@@ -223,7 +230,11 @@ namespace App.Licensing
             }
             try
             {
-                MessageBox.Show( step( openCryptDialog.FileName, textPassword.Text, textExtension.Text ) + " を書き出しました．" );
+                string output = step( openCryptDialog.FileName, textPassword.Text, textExtension.Text );
+                if (output != null)
+                {
+                    MessageBox.Show( output + " を書き出しました．" );
+                }
             }
             catch (CryptographicException ex)
             {
