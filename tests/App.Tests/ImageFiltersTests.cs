@@ -87,6 +87,9 @@ namespace App.Tests
 
             // A level above 3 counts as 3: lower bound 0.
             Assert.Equal( 0, filters.AutoContrast( image, 5 )[0, 1, 0] );
+
+            // A channel of one value has no range to stretch and keeps it.
+            Assert.Equal( new byte[] { 128, 60, 200 }, Pixel( filters.AutoContrast( Filled( 2, 2, 128, 60, 200 ), 3 ), 1, 1 ) );
         }
 
         [Fact]
@@ -127,6 +130,9 @@ namespace App.Tests
             Assert.Equal( 27, result[2, 2, 0] );   // (22 + 23 + 32 + 33) / 4
             Assert.Equal( 11, result[1, 1, 1] );
             Assert.Equal( 33, result[3, 3, 2] );
+
+            // Radius 0 blurs nothing.
+            Assert.Equal( 22, filters.IntegralBlur( Numbered( 4, 4 ), 0 )[2, 2, 0] );
         }
 
         [Fact]

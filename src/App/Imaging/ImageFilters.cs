@@ -193,9 +193,10 @@ namespace App.Imaging
                             for (int col = 0; col < width; col++)
                             {
                                 int pixel = image[row, col, c];
-                                // Pixels below lowerOut keep their value; upperOut is 255, so the
-                                // second branch can never be taken for a byte.
-                                if (lowerOut > pixel)            // 指定値よりも小さいなら
+                                // Pixels below lowerOut keep their value, and so does a channel of one
+                                // value (lowCut equals highCut), which has no range to stretch;
+                                // upperOut is 255, so the second branch can never be taken for a byte.
+                                if (lowerOut > pixel || highCut == lowCut)            // 指定値よりも小さいなら
                                 {
                                     result[row, col, c] = (byte)pixel;    // 変更しない
                                 }
@@ -628,7 +629,8 @@ namespace App.Imaging
                             {
                                 // 端のピクセルは
                                 // はみ出るので元画像を参照する
-                                if (py > radius && py < height - radius &&
+                                // 半径0ではぼかさず元画像を参照する
+                                if (0 < radius && py > radius && py < height - radius &&
                                     px > radius && px < width - radius)
                                 {
 
