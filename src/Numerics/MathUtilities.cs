@@ -44,14 +44,8 @@ namespace Numerics
             	j = 0.1;
             }
             coefB = (e * dy3 - g * dy2) / j;
-            // Here j is reused as the divisor for a. e is zero whenever x2 = ±x1, so the same 0.1
-            // substitution applies.
-            j = e;
-            if (j == 0) 
-            {
-            	j = 0.1;
-            }
-            coefA = (dy2 - coefB * f) / j;
+            // a comes from the same determinant, so x2 = -x1 (where e is zero) still fits.
+            coefA = (h * dy2 - f * dy3) / j;
             // c follows from the first point once a and b are known.
             coefC = y1 - coefA * Math.Pow(x1, 2) - coefB * x1;
         }

@@ -37,6 +37,10 @@ namespace App.Tests
             double a, b, c;
             math.FitQuadraticCurve( 0, 1, 1, 0, 2, 3, out a, out b, out c );
             Near( new double[] { 2, -3, 1 }, new[] { a, b, c } );
+
+            // y = x^2 through x = -1 and 1, where x1^2 - x2^2 is zero
+            math.FitQuadraticCurve( -1, 1, 1, 1, 2, 4, out a, out b, out c );
+            Near( new double[] { 1, 0, 0 }, new[] { a, b, c } );
         }
 
         [Fact]
