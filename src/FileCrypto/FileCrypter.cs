@@ -125,9 +125,18 @@ namespace FileCrypto{
         CryptoStream cryptoStream=new CryptoStream(output,encryptor,CryptoStreamMode.Write);
 
         // 暗号化したファイルを書き込む
-        cryptoStream.Write(data,0,data.Length);
+        try
+        {
+            cryptoStream.Write(data,0,data.Length);
         
-        cryptoStream.Close();                         
+            cryptoStream.Close();                         
+        }
+        catch
+        {
+            // 書き込めなければファイルを閉じる
+            output.Close();
+            throw;
+        }
         output.Close();
     }
 
@@ -156,9 +165,20 @@ namespace FileCrypto{
         byte[] buffer=new byte[256];
         int read;
 
-        while((read=cryptoStream.Read(buffer,0,buffer.Length))>0)
+        try
         {
-            output.Write(buffer,0,read);
+            while((read=cryptoStream.Read(buffer,0,buffer.Length))>0)
+            {
+                output.Write(buffer,0,read);
+            }
+        }
+        catch
+        {
+            // 復号できなければファイルを閉じ、書きかけのファイルを消す
+            input.Close();
+            output.Close();
+            DeleteFile(outputPath);
+            throw;
         }
 
         cryptoStream.Close();       

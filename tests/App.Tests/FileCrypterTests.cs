@@ -54,8 +54,13 @@ namespace App.Tests
             string encrypted = Path.Combine( folder, "data.enc" );
             Assert.Equal( 1008, new FileInfo( encrypted ).Length );   // padded to whole 8-byte blocks
 
+            // A wrong password throws, closes both files and leaves no partial output, so the
+            // right password can then write the same name.
+            string output = Path.Combine( folder, "data.out" );
+            Assert.Throws<CryptographicException>( () => crypter.DecryptFile( encrypted, "違う", "違う", ".out" ) );
+            Assert.False( File.Exists( output ) );
             crypter.DecryptFile( encrypted, "鍵", "鍵", ".out" );
-            Assert.Equal( content, File.ReadAllBytes( Path.Combine( folder, "data.out" ) ) );
+            Assert.Equal( content, File.ReadAllBytes( output ) );
         }
 
         [Fact]
