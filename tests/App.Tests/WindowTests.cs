@@ -14,7 +14,7 @@ namespace App.Tests
     public class WindowTests : IDisposable
     {
         private readonly string folder = Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() );
-        private readonly h window = new h();
+        private readonly MainForm window = new MainForm();
 
         public WindowTests()
         {

@@ -15,7 +15,7 @@ namespace App.Licensing
             Application.EnableVisualStyles();
             // This must run before any window is created.
             Application.SetCompatibleTextRenderingDefault( false );
-            Application.Run( new h() );
+            Application.Run( new MainForm() );
         }
     }
 }

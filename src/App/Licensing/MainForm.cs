@@ -12,7 +12,7 @@ using Numerics;
 namespace App.Licensing
 {
     // メイン画面：画像を開いてフィルタをかけ，保存する．ファイルの暗号化と復号もする．
-    public partial class h : Form
+    public partial class MainForm : Form
     {
         private readonly ImageFilters filters = new ImageFilters();
         private readonly MathUtilities math = new MathUtilities();
@@ -37,7 +37,7 @@ namespace App.Licensing
             null                       // 膨張
         };
 
-        public h()
+        public MainForm()
         {
             InitializeComponent();
             comboFilter.Items.AddRange( new object[] { "画像縮小", "コントラスト自動調整", "RGB彩度強調", "平滑化", "除去フィルタ",

@@ -1,6 +1,6 @@
 namespace App.Licensing
 {
-    partial class h
+    partial class MainForm
     {
         /// <summary>
         /// 必要なデザイナー変数です。
@@ -137,7 +137,7 @@ namespace App.Licensing
             // 
             this.saveImageDialog.Filter = "PNG|*.png|BMP|*.bmp|JPEG|*.jpg";
             // 
-            // h
+            // MainForm
             // 
             this.ClientSize = new System.Drawing.Size( 624, 486 );
             this.Controls.Add( this.buttonOpen );
@@ -151,7 +151,7 @@ namespace App.Licensing
             this.Controls.Add( this.buttonEncrypt );
             this.Controls.Add( this.buttonDecrypt );
             this.Controls.Add( this.pictureBox );
-            this.Name = "h";
+            this.Name = "MainForm";
             this.Text = "画像処理";
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox)).EndInit();
             this.ResumeLayout( false );
