@@ -57,10 +57,10 @@ namespace Numerics
         {
             if (xs != null) 
             {
-                int i = xs.GetLength(0);
+                int count = xs.GetLength(0);
                 // Length mismatch is the only shape check. With zero points every sum is zero and
                 // the elimination divides by zero.
-                if(i == ys.GetLength(0) && i == zs.GetLength(0))
+                if(count == ys.GetLength(0) && count == zs.GetLength(0))
                 {
 	            	int n = 3; //消去法の要素数
 	    
@@ -77,7 +77,7 @@ namespace Numerics
 					double zx = 0;
 						
 	                // Only sums are kept, so memory does not grow with the point count.
-	                for (int k = 0; k < i; k++)
+	                for (int k = 0; k < count; k++)
 	                {
 	                    x += xs[k];
 	                    y += ys[k];
@@ -101,9 +101,9 @@ namespace Numerics
 	                abc[1, 3] = zx * (-1);
 	                abc[2, 0] = y;
 	                abc[2, 1] = z;
-	                // The count n is the sum of 1 over all points and sits in the constant-term
+	                // The point count is the sum of 1 over all points and sits in the constant-term
 	                // position.
-	                abc[2, 2] = i;
+	                abc[2, 2] = count;
 	                abc[2, 3] = x * (-1);
 	                
 	                //消去法による連立方程式（3元一次方程式）の解
@@ -172,52 +172,51 @@ namespace Numerics
 			
             if (xs != null) 
             {
-                int i = xs.GetLength(0);
-                if(i == ys.GetLength(0) && i == zs.GetLength(0))
+                int count = xs.GetLength(0);
+                if(count == ys.GetLength(0) && count == zs.GetLength(0))
                 {
 	            	int n = 3; //消去法の要素数
 	    
 	            	//行列成分の導出
 					double[,] abc = new double[n, n + 1];
 					double x = 0;
-					double y = 0;
+					double z = 0;
 					double xx = 0;
-					double yy = 0;
 					double zz = 0;
-					double xy = 0;
+					double zrr = 0;
 					double xz = 0;
-					double zx = 0;
+					double rr = 0;
+					double xrr = 0;
 						
-	                for (int k = 0; k < i; k++)
+	                for (int k = 0; k < count; k++)
 	                {
-	                // Within this loop, xx, x and xy use x and z, and yy and y hold the z sums.
-	                // The names do not follow the y coordinate.
+	                // The fit is in the x-z plane, so y is not used; r stands for x^2+z^2.
 	                xx += Math.Pow(xs[k], 2);
 	                x += xs[k];
-	                yy += Math.Pow(zs[k], 2);
-	                y += zs[k];
-	                xy += xs[k] * zs[k];
-	                // zx, zz and xz are the right-hand sides: the sums of x*(x^2+z^2), z*(x^2+z^2)
+	                zz += Math.Pow(zs[k], 2);
+	                z += zs[k];
+	                xz += xs[k] * zs[k];
+	                // xrr, zrr and rr are the right-hand sides: the sums of x*(x^2+z^2), z*(x^2+z^2)
 	                // and (x^2+z^2).
-	                zx += Math.Pow(xs[k], 3) 
+	                xrr += Math.Pow(xs[k], 3) 
 	                + xs[k]*Math.Pow(zs[k], 2);
-	                zz += Math.Pow(xs[k], 2) * zs[k]
+	                zrr += Math.Pow(xs[k], 2) * zs[k]
 	                + Math.Pow(zs[k], 3);
-	                xz += Math.Pow(xs[k], 2) 
+	                rr += Math.Pow(xs[k], 2) 
 	                + Math.Pow(zs[k], 2);
 	                }
 	                abc[0, 0] = xx;
-	                abc[0, 1] = xy;
+	                abc[0, 1] = xz;
 	                abc[0, 2] = x;
-	                abc[0, 3] = zx;
-	                abc[1, 0] = xy;
-	                abc[1, 1] = yy;
-	                abc[1, 2] = y;
-	                abc[1, 3] = zz;
+	                abc[0, 3] = xrr;
+	                abc[1, 0] = xz;
+	                abc[1, 1] = zz;
+	                abc[1, 2] = z;
+	                abc[1, 3] = zrr;
 	                abc[2, 0] = x;
-	                abc[2, 1] = y;
-	                abc[2, 2] = i;
-	                abc[2, 3] = xz;
+	                abc[2, 1] = z;
+	                abc[2, 2] = count;
+	                abc[2, 3] = rr;
 	                
 	                //消去法による連立方程式（3元一次方程式）の解
 					for (int j = 0; j < n; j++)
@@ -275,13 +274,13 @@ namespace Numerics
         //楕円近似(最小2乗法）の楕円を得る関数
         //入力：(x,y)n個
         //出力：x^2 + a*xy + b*y^2 + c*x + d*y + e = 0 の係数a～e
-        public void FitConicLeastSquares(double[] _x, double[] _y, out double coefA, out double coefB, out double coefC, out double coefD, out double coefE)
+        public void FitConicLeastSquares(double[] xs, double[] ys, out double coefA, out double coefB, out double coefC, out double coefD, out double coefE)
         {
             
-            if (_x != null) 
+            if (xs != null) 
             {
-                int i = _x.GetLength(0);
-                if(i == _y.GetLength(0))
+                int count = xs.GetLength(0);
+                if(count == ys.GetLength(0))
                 {
 	            	int n = 5; //消去法の要素数
 	    
@@ -304,22 +303,22 @@ namespace Numerics
 						
 	                // Moments up to fourth order are accumulated. Large coordinates therefore lose
 	                // precision quickly.
-	                for (int k = 0; k < i; k++)
+	                for (int k = 0; k < count; k++)
 	                {
-	                    x += _x[k];
-	                    y += _y[k];
-	                    xy += _x[k] * _y[k];
-	                    xx += Math.Pow(_x[k], 2);
-	                    yy += Math.Pow(_y[k], 2);
-	                    xxyy += Math.Pow(_x[k], 2) * Math.Pow(_y[k], 2);
-	                    xxy += Math.Pow(_x[k], 2) * _y[k];
-	                    xyy += _x[k] * Math.Pow(_y[k], 2);
-	                    xxx += Math.Pow(_x[k], 3);
-	                    yyy += Math.Pow(_y[k], 3);
-	                    xxxy += Math.Pow(_x[k], 3) * _y[k];
-	                    xyyy += _x[k] * Math.Pow(_y[k], 3);
-	                    xxxx += Math.Pow(_x[k], 4);
-	                    yyyy += Math.Pow(_y[k], 4);
+	                    x += xs[k];
+	                    y += ys[k];
+	                    xy += xs[k] * ys[k];
+	                    xx += Math.Pow(xs[k], 2);
+	                    yy += Math.Pow(ys[k], 2);
+	                    xxyy += Math.Pow(xs[k], 2) * Math.Pow(ys[k], 2);
+	                    xxy += Math.Pow(xs[k], 2) * ys[k];
+	                    xyy += xs[k] * Math.Pow(ys[k], 2);
+	                    xxx += Math.Pow(xs[k], 3);
+	                    yyy += Math.Pow(ys[k], 3);
+	                    xxxy += Math.Pow(xs[k], 3) * ys[k];
+	                    xyyy += xs[k] * Math.Pow(ys[k], 3);
+	                    xxxx += Math.Pow(xs[k], 4);
+	                    yyyy += Math.Pow(ys[k], 4);
 	                }
 	                abcde[0, 0] = xxyy;
 	                abcde[0, 1] = xyyy;
@@ -351,7 +350,7 @@ namespace Numerics
 	                abcde[4, 1] = yy;
 	                abcde[4, 2] = x;
 	                abcde[4, 3] = y;
-	                abcde[4, 4] = i;
+	                abcde[4, 4] = count;
 	                abcde[4, 5] = xx * (-1);
 	                
 	                //消去法による連立方程式（5元一次方程式）の解
@@ -665,9 +664,9 @@ namespace Numerics
                         srcZ[i] = zs[i];
                     }
                     double[] rad = new double[3];
-                    rad[0] = (angles[0] * 3.1415926535897931) / 180.0;
-                    rad[1] = (angles[1] * 3.1415926535897931) / 180.0;
-                    rad[2] = (angles[2] * 3.1415926535897931) / 180.0;
+                    rad[0] = (angles[0] * Math.PI) / 180.0;
+                    rad[1] = (angles[1] * Math.PI) / 180.0;
+                    rad[2] = (angles[2] * Math.PI) / 180.0;
                     double[] rot = new double[9];
                     rot[0] = Math.Cos(rad[1]) * Math.Cos(rad[2]);
                     rot[1] = Math.Cos(rad[1]) * Math.Sin(rad[2]);
@@ -790,9 +789,9 @@ namespace Numerics
                 relZ[i] = zs[i] - center[2];
             }
             double[] rad = new double[3];
-            rad[0] = (angles[0] * 3.1415926535897931) / 180.0;
-            rad[1] = (angles[1] * 3.1415926535897931) / 180.0;
-            rad[2] = (angles[2] * 3.1415926535897931) / 180.0;
+            rad[0] = (angles[0] * Math.PI) / 180.0;
+            rad[1] = (angles[1] * Math.PI) / 180.0;
+            rad[2] = (angles[2] * Math.PI) / 180.0;
             double[] rot = new double[9];
             rot[0] = Math.Cos(rad[1]) * Math.Cos(rad[2]);
             rot[1] = Math.Cos(rad[1]) * Math.Sin(rad[2]);
@@ -824,9 +823,9 @@ namespace Numerics
             double relY = y - center[1];
             double relZ = z - center[2];
             double[] rad = new double[3];
-            rad[0] = (angles[0] * 3.1415926535897931) / 180.0;
-            rad[1] = (angles[1] * 3.1415926535897931) / 180.0;
-            rad[2] = (angles[2] * 3.1415926535897931) / 180.0;
+            rad[0] = (angles[0] * Math.PI) / 180.0;
+            rad[1] = (angles[1] * Math.PI) / 180.0;
+            rad[2] = (angles[2] * Math.PI) / 180.0;
             double[] rot = new double[9];
             rot[0] = Math.Cos(rad[1]) * Math.Cos(rad[2]);
             rot[1] = Math.Cos(rad[1]) * Math.Sin(rad[2]);
@@ -859,7 +858,7 @@ namespace Numerics
                 relY[i] = ys[i] - center[1];
                 relZ[i] = zs[i] - center[2];
             }
-            double rad = (angle * 3.1415926535897931) / 180.0;
+            double rad = (angle * Math.PI) / 180.0;
             double[] rot = new double[9];
             rot[0] = ((1.0 - Math.Cos(rad)) * Math.Pow(axis[0], 2.0)) + Math.Cos(rad);
             rot[1] = ((axis[0] * axis[1]) * (1.0 - Math.Cos(rad))) - (axis[2] * Math.Sin(rad));
@@ -886,7 +885,7 @@ namespace Numerics
             double relX = x - center[0];
             double relY = y - center[1];
             double relZ = z - center[2];
-            double rad = (angle * 3.1415926535897931) / 180.0;
+            double rad = (angle * Math.PI) / 180.0;
             double[] rot = new double[9];
             rot[0] = ((1.0 - Math.Cos(rad)) * Math.Pow(axis[0], 2.0)) + Math.Cos(rad);
             rot[1] = ((axis[0] * axis[1]) * (1.0 - Math.Cos(rad))) - (axis[2] * Math.Sin(rad));
@@ -968,18 +967,18 @@ namespace Numerics
             }
             // The direction must be unit length for the dot product to equal the distance along
             // the line.
-            this.NormalizeVector3(direction);
+            NormalizeVector3(direction);
             double[] toPoint = new double[3];
             for (int j = 0; j < 3; j++)
             {
                 toPoint[j] = point[j] - lineStart[j];
             }
-            double projection = this.DotProduct(direction, toPoint);
+            double projection = DotProduct(direction, toPoint);
             double[] foot = new double[3];
             foot[0] = (direction[0] * projection) + lineStart[0];
             foot[1] = (direction[1] * projection) + lineStart[1];
             foot[2] = (direction[2] * projection) + lineStart[2];
-            return this.Distance3D(foot, point);
+            return Distance3D(foot, point);
         }
 
         public double Distance3D(double[] first, double[] second)
@@ -1022,8 +1021,8 @@ namespace Numerics
         /// </summary>
         public double TruncateToDigits(double value, int digits)
         {
-            int scaled = (int)(value * Math.Pow(10.0, (double)digits));
-            return (((double)scaled) / Math.Pow(10.0, (double)digits));
+            int scaled = (int)(value * Math.Pow(10.0, digits));
+            return scaled / Math.Pow(10.0, digits);
         }
 
         /// <summary>
@@ -1038,10 +1037,9 @@ namespace Numerics
             double value = max + 1.0;
             string allowed = "0123456789.";
             int length = text.Length;
-            string source = text;
-            for (int i = 0; i < source.Length; i++)
+            for (int i = 0; i < text.Length; i++)
             {
-                char ch = source[i];
+                char ch = text[i];
                 if (allowed.IndexOf(ch) != -1)
                 {
                     validCount++;
@@ -1066,7 +1064,7 @@ namespace Numerics
 
         public long GetCounterTicks()
         {
-            return this.ReadPerformanceValue(0);
+            return ReadPerformanceValue(0);
         }
 
         /// <summary>
@@ -1075,7 +1073,7 @@ namespace Numerics
         /// </summary>
         public void SplitElapsedTime(long ticks, out int minutes, out int seconds, out int milliseconds)
         {
-            long frequency = this.ReadPerformanceValue(1);
+            long frequency = ReadPerformanceValue(1);
             // Multiplying by 1,000,000 first keeps sub-millisecond precision before the division.
             // The product overflows a long once ticks exceed about 9.2e12.
             long elapsedMs = ((1000000L * ticks) / frequency) / 1000L;
@@ -1103,8 +1101,8 @@ namespace Numerics
         }
 
         [DllImport("kernel32.dll")]
-        private static extern short QueryPerformanceCounter(ref long p0);
+        private static extern short QueryPerformanceCounter(ref long value);
         [DllImport("kernel32.dll")]
-        private static extern short QueryPerformanceFrequency(ref long p0);
+        private static extern short QueryPerformanceFrequency(ref long value);
     }
 }
