@@ -66,7 +66,7 @@ namespace App.Imaging
                     // multiple of scale, e.g. 10 / 3 gives 3.33 against 3, so newHeight becomes 4
                     // and the last partial block (rows 9 and up) still has a cell; a scale of zero
                     // fails at the integer division.
-                    if ((float)height / (float)scale > height / scale)
+                    if ((float)height / scale > height / scale)
                     {
                         extraHeight = 1;
                     }
@@ -74,7 +74,7 @@ namespace App.Imaging
                     // rows.
                     int newHeight = height / scale + extraHeight;           // 新しく画像の高さ
 
-                    if ((float)width / (float)scale > width / scale)
+                    if ((float)width / scale > width / scale)
                     {
                         extraWidth = 1;
                     }
@@ -207,7 +207,7 @@ namespace App.Imaging
                                 else
                                 {
                                     // コントラスト強調
-                                    int stretched = (int)((double)(upperOut - lowerOut) / (double)(highCut - lowCut) * (pixel - lowCut) + lowerOut);
+                                    int stretched = (int)((double)(upperOut - lowerOut) / (highCut - lowCut) * (pixel - lowCut) + lowerOut);
                                     // Values outside lowCut..highCut map outside the output range,
                                     // so they are clamped to a byte.
                                     if (stretched > 255)
@@ -359,9 +359,9 @@ namespace App.Imaging
                                 // p, q and t are the standard HSV-to-RGB intermediates; value is
                                 // at most 255 and saturation at most 0.99, so the clamps only
                                 // guard against rounding.
-                                double p = (double)(value * (1 - saturation));
-                                double q = (double)(value * (1 - saturation * fraction));
-                                double t = (double)(value * (1 - saturation * (1 - fraction)));
+                                double p = value * (1 - saturation);
+                                double q = value * (1 - saturation * fraction);
+                                double t = value * (1 - saturation * (1 - fraction));
 
                                 if (p > 255)
                                 {
@@ -743,9 +743,9 @@ namespace App.Imaging
                             // Each channel scales luminance to a fixed maximum, e.g. luminance 255
                             // gives R 240, G 200, B 145, giving a warm tint that is never pure
                             // white.
-                            result[y, x, 2] = (byte)((double)luminance / 255.0 * 240);
-                            result[y, x, 1] = (byte)((double)luminance / 255.0 * 200);
-                            result[y, x, 0] = (byte)((double)luminance / 255.0 * 145); // Bは0にしないでもっと小さく
+                            result[y, x, 2] = (byte)(luminance / 255.0 * 240);
+                            result[y, x, 1] = (byte)(luminance / 255.0 * 200);
+                            result[y, x, 0] = (byte)(luminance / 255.0 * 145); // Bは0にしないでもっと小さく
                         }
                     }
                     return result;
@@ -825,10 +825,9 @@ namespace App.Imaging
 
             int channels = image.GetLength( 2 ); // 画像のピクセルサイズ
 
-            // The new array is replaced at once by the copy; the copy is needed so every test
-            // reads the unmodified image while image is changed in place.
-            byte[,,] source = new byte[height, width, channels]; // 画像を配列に移す
-            source = CopyImage( image );            // 画像を配列に移す
+            // The copy is needed so every test reads the unmodified image while image is changed
+            // in place.
+            byte[,,] source = CopyImage( image );            // 画像を配列に移す
 
             // The outermost rows and columns are never visited and keep their values.
             for (int y = 1; y < height - 1; y++)
@@ -898,10 +897,9 @@ namespace App.Imaging
 
             int channels = image.GetLength( 2 ); // 画像のピクセルサイズ
 
-            byte[,,] source = new byte[height, width, channels]; // 画像を配列に移す
             // The snapshot keeps neighbours written during this pass from spreading further in the
             // same pass.
-            source = CopyImage( image );            // 画像を配列に移す
+            byte[,,] source = CopyImage( image );            // 画像を配列に移す
 
             for (int y = 1; y < height - 1; y++)
             {
