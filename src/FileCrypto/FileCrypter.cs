@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -43,9 +42,9 @@ namespace FileCrypto{
 
 
                      
-        byte[] data=System.Text.Encoding.UTF8.GetBytes(text);
+        byte[] data=Encoding.UTF8.GetBytes(text);
         DESCryptoServiceProvider des=new DESCryptoServiceProvider();
-        byte[] passwordBytes=System.Text.Encoding.UTF8.GetBytes(password);
+        byte[] passwordBytes=Encoding.UTF8.GetBytes(password);
         // パスキーのセット
         des.Key=CreateKey(passwordBytes,des.Key.Length);
         des.IV=CreateKey(passwordBytes,des.IV.Length);
@@ -76,7 +75,7 @@ namespace FileCrypto{
       public  string DecryptString(string cipherText,string password){//     (パスワードを入力してね)
 
         DESCryptoServiceProvider des=new DESCryptoServiceProvider();
-        byte[] passwordBytes=System.Text.Encoding.UTF8.GetBytes(password);
+        byte[] passwordBytes=Encoding.UTF8.GetBytes(password);
         // パスキーのセット
         des.Key=CreateKey(passwordBytes,des.Key.Length);
         des.IV=CreateKey(passwordBytes,des.IV.Length);
@@ -89,7 +88,7 @@ namespace FileCrypto{
         CryptoStream cryptoStream=new CryptoStream(memoryStream,decryptor,CryptoStreamMode.Read);
 
             // *** 読み込みの場合 ***
-        StreamReader reader=new StreamReader(cryptoStream,System.Text.Encoding.UTF8);
+        StreamReader reader=new StreamReader(cryptoStream,Encoding.UTF8);
         string result=reader.ReadToEnd();
         reader.Close();
         cryptoStream.Close();
@@ -143,7 +142,7 @@ namespace FileCrypto{
       public void DecryptFile(string path,string password,string key,string extension){//    (暗号化ファイル開く時のファイル名と、読み込むためのキーだが、パスワードと同じやで。できたファイル名の拡張子を変えたければコレ。)
 
         DESCryptoServiceProvider des=new DESCryptoServiceProvider();
-        byte[] passwordBytes=System.Text.Encoding.UTF8.GetBytes(password);  
+        byte[] passwordBytes=Encoding.UTF8.GetBytes(password);  
       // パスキーのセット
         des.Key=CreateKey(passwordBytes,des.Key.Length);
         des.IV=CreateKey(passwordBytes,des.IV.Length);
